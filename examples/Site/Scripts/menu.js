@@ -1,0 +1,1 @@
+site.menu = ["Search", "Download"];

@@ -1,0 +1,1 @@
+var site = { name: "Core.Web example" };
