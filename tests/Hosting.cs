@@ -50,7 +50,8 @@ namespace Core.Web.Tests
 
     /// <summary>
     /// Runs code inside an ASP.NET application hosted in this process, where ASP.NET's cache and the site's
-    /// paths work (../shared/HOST.md), on a request of its own.
+    /// paths work (../shared/HOST.md), on a request of its own;
+    /// its Web.config is the tests' App.config.
     /// </summary>
     public class AspNetHost : MarshalByRefObject
     {
@@ -63,6 +64,7 @@ namespace Core.Web.Tests
                 File.Copy(dll, Path.Combine(siteDir, "bin", Path.GetFileName(dll)), true);
             }
 
+            File.Copy(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, Path.Combine(siteDir, "Web.config"), true);
             return (AspNetHost)ApplicationHost.CreateApplicationHost(typeof(AspNetHost), "/", siteDir);
         });
 

@@ -12,7 +12,7 @@ namespace Core.Web.Tests
     public class MailTests
     {
         /// <summary>
-        /// Sends through a one-mail SMTP server on this machine, where App.config's mailSettings point, and gives what it received.
+        /// Sends in the hosted site through a one-mail SMTP server on this machine, where its mailSettings point, and gives what it received.
         /// </summary>
         private static string Sent(Action send)
         {
@@ -58,7 +58,7 @@ namespace Core.Web.Tests
         [Fact]
         public void CreateAndSendMailDeliversHtmlToAll()
         {
-            string mail = Sent(() => MailMessageExt.Create("Отчёт", "<b>готов</b>", new[] { "a@mailhost.example", "b@mailhost.example" }).SendMail());
+            string mail = Sent(() => AspNetHost.Run(http => MailMessageExt.Create("Отчёт", "<b>готов</b>", new[] { "a@mailhost.example", "b@mailhost.example" }).SendMail()));
             Assert.Contains("To: a@mailhost.example, b@mailhost.example", mail);
             Assert.Contains("text/html", mail);
         }
@@ -66,8 +66,8 @@ namespace Core.Web.Tests
         [Fact]
         public void NotifyProgrammersSendsToTheirRecipients()
         {
-            Assert.Contains("To: developer@mailhost.example", Sent(() => new NotifyProgrammers { Caption = "Сбой" }.Send()));
-            Assert.Contains("To: a@mailhost.example, b@mailhost.example", Sent(() => new NotifyProgrammers("a@mailhost.example", "b@mailhost.example").Send()));
+            Assert.Contains("To: developer@mailhost.example", Sent(() => AspNetHost.Run(http => new NotifyProgrammers { Caption = "Сбой" }.Send())));
+            Assert.Contains("To: a@mailhost.example, b@mailhost.example", Sent(() => AspNetHost.Run(http => new NotifyProgrammers("a@mailhost.example", "b@mailhost.example").Send())));
         }
 
         [Fact]
