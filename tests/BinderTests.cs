@@ -19,6 +19,7 @@ namespace Core.Web.Tests
 
         private static ModelBindingContext Binding<T>(string value)
         {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
             var values = new NameValueCollection();
             if (value != null)
             {
@@ -35,7 +36,6 @@ namespace Core.Web.Tests
 
         private static object BindDecimal(ModelBindingContext context)
         {
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
             ModelBinders.Binders[typeof(decimal)] = new DecimalModelBinder();
             return ModelBinders.Binders.GetBinder(typeof(decimal)).BindModel(new ControllerContext(), context);
         }

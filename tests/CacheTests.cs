@@ -14,7 +14,7 @@ namespace Core.Web.Tests
         private static IEnumerable<Pair> Words()
         {
             loads++;
-            return new[] { new Pair("xyz", 0), new Pair("Banana", 1), new Pair("apple", 2), new Pair("Pineapple", 3), new Pair("cherry", 4) };
+            return new[] { new Pair("xyz", 0), new Pair("Banana", 1), new Pair("apple", 2), new Pair("PINEAPPLE", 3), new Pair("cherry", 4) };
         }
 
         private static string Search(HttpContext http, string query, int count)
