@@ -10,17 +10,6 @@ namespace Core.Web.Tests
 
     public class BundleTests
     {
-        public BundleTests()
-        {
-            AspNetHost.Run(http =>
-            {
-                foreach (string name in new[] { "a", "b", "c", "d" })
-                {
-                    File.WriteAllText(http.Server.MapPath("~/" + name + ".txt"), name);
-                }
-            });
-        }
-
         private static BundleNode Tree(string key)
         {
             var deep = new BundleNode { fileUrls = new[] { "~/c.txt" } };
@@ -28,8 +17,16 @@ namespace Core.Web.Tests
             return new BundleNode { Key = key, fileUrls = new[] { "~/a.txt" }, childs = new[] { child, new BundleNode { fileUrls = new[] { "~/d.txt" } } } };
         }
 
+        /// <summary>
+        /// Puts the files that Tree names into the hosted site, then builds the bundle's response as a host does.
+        /// </summary>
         private static BundleResponse Serve(HttpContext http, BundleCollection bundles, string path)
         {
+            foreach (string name in new[] { "a", "b", "c", "d" })
+            {
+                File.WriteAllText(http.Server.MapPath("~/" + name + ".txt"), name);
+            }
+
             var context = new BundleContext(new HttpContextWrapper(http), path) { EnableOptimizations = true };
             return bundles.GetBundleFor(path).GenerateBundleResponse(context);
         }
