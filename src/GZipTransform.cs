@@ -40,7 +40,7 @@ namespace Core.Web
                 // so an existing GZipStream or DeflateStream filter is left alone.
                 if (httpContext.Response.Filter == null || (!(httpContext.Response.Filter is GZipStream) && !(httpContext.Response.Filter is DeflateStream)))
                 {
-                    httpContext.Response.AddHeader("max-age", "604800");
+                    httpContext.Response.Cache.SetMaxAge(TimeSpan.FromSeconds(604800));
                     string acceptEncoding = httpContext.Request.Headers["Accept-Encoding"];
                     // DecompressionMethods.GZip.ToString() gives "GZip"; the search ignores case,
                     // so an "Accept-Encoding: gzip, deflate" header matches here.
@@ -57,9 +57,9 @@ namespace Core.Web
                         httpContext.Response.AddHeader("Content-Encoding", DecompressionMethods.Deflate.ToString().ToLowerInvariant());
                     }
 
-                    // This is added even when neither encoding matched, so every response that
-                    // reaches this point carries it.
-                    httpContext.Response.AppendHeader("Vary", "Content-Encoding");
+                    // This is added even when neither encoding matched, so a shared cache keeps a
+                    // copy for each Accept-Encoding a client sends.
+                    httpContext.Response.AppendHeader("Vary", "Accept-Encoding");
                 }
             }
         }

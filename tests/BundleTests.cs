@@ -58,6 +58,9 @@ namespace Core.Web.Tests
                     http.Response.Flush();
                     http.Response.Filter.Close();
                     Assert.Equal("gzip", http.Response.Headers["Content-Encoding"]);
+                    var sent = ((TestRequest)((IServiceProvider)http).GetService(typeof(HttpWorkerRequest))).Sent;
+                    Assert.Equal("Accept-Encoding", sent["Vary"]);
+                    Assert.Equal("private, max-age=604800", sent["Cache-Control"]);
                     var unzipped = new GZipStream(new MemoryStream(received.ToArray()), CompressionMode.Decompress);
                     Assert.Equal("a\nb\nc\nd", new StreamReader(unzipped).ReadToEnd());
                 },
@@ -96,8 +99,7 @@ namespace Core.Web.Tests
             response = Process(true, new MemoryStream());
             Assert.IsType<MemoryStream>(response.Filter);
             Assert.Null(response.Headers["Content-Encoding"]);
-            Assert.Equal("Content-Encoding", response.Headers["Vary"]);
-            Assert.Equal("604800", response.Headers["max-age"]);
+            Assert.Equal("Accept-Encoding", response.Headers["Vary"]);
 
             var compressed = new GZipStream(new MemoryStream(), CompressionMode.Compress);
             response = Process(true, compressed, "Accept-Encoding: gzip");

@@ -1,6 +1,7 @@
 namespace Core.Web.Tests
 {
     using System;
+    using System.Collections.Specialized;
     using System.IO;
     using System.Linq;
     using System.Text;
@@ -15,6 +16,11 @@ namespace Core.Web.Tests
         private readonly byte[] body;
 
         private readonly string[] headers;
+
+        /// <summary>
+        /// The response headers as ASP.NET sent them.
+        /// </summary>
+        public readonly NameValueCollection Sent = new NameValueCollection();
 
         public TestRequest(string body, params string[] headers) : base("x", "", TextWriter.Null)
         {
@@ -40,6 +46,16 @@ namespace Core.Web.Tests
         public override string[][] GetUnknownRequestHeaders()
         {
             return this.headers.Select(header => header.Split(new[] { ": " }, 2, StringSplitOptions.None)).ToArray();
+        }
+
+        public override void SendKnownResponseHeader(int index, string value)
+        {
+            this.Sent.Add(GetKnownResponseHeaderName(index), value);
+        }
+
+        public override void SendUnknownResponseHeader(string name, string value)
+        {
+            this.Sent.Add(name, value);
         }
 
         public override byte[] GetPreloadedEntityBody()
