@@ -30,8 +30,10 @@ namespace Core.Web
             {
                 // SmtpClient with no arguments reads host and credentials from the application's
                 // mailSettings configuration.
-                var smtpClient = new SmtpClient();
-                smtpClient.Send(mail);
+                using (var smtpClient = new SmtpClient())
+                {
+                    smtpClient.Send(mail);
+                }
             }
             catch (Exception ex)
             {

@@ -42,10 +42,10 @@ namespace Core.Web
 
         public void Send()
         {
-            var mail = MailMessageExt.Create(Caption, Message, mails);
-            mail.SendMail();
-            // Dispose is skipped if SendMail throws.
-            mail.Dispose();
+            using (var mail = MailMessageExt.Create(Caption, Message, mails))
+            {
+                mail.SendMail();
+            }
         }
     }
 }
