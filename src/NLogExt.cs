@@ -23,8 +23,8 @@ namespace Core.Web
             var response = HttpContext.Current.Response;
             response.StatusCode = 500;
             // StatusDescription travels in the HTTP status line, so the message becomes visible to
-            // the client.
-            response.StatusDescription = message;
+            // the client; it takes at most 512 characters.
+            response.StatusDescription = message.Length > 512 ? message.Substring(0, 512) : message;
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Core.Web
             logger.WebError(message, exception);
             var response = HttpContext.Current.Response;
             response.StatusCode = 500;
-            response.StatusDescription = message;
+            response.StatusDescription = message.Length > 512 ? message.Substring(0, 512) : message;
         }
 
         /// <summary>
