@@ -18,9 +18,9 @@ namespace Core.Web
             // Buffering is turned off so file content streams to the client as it is written.
             Response.Buffer = false;
             Response.Charset = "utf-8";
-            // The file name is inserted as given, so spaces or semicolons in it reach the header
-            // unquoted.
-            Response.AddHeader("content-disposition", string.Format("attachment;filename={0}", fileName));
+            // The file name is quoted, and also given percent-encoded as UTF-8 for names with
+            // spaces, semicolons or non-ASCII letters.
+            Response.AddHeader("content-disposition", string.Format("attachment;filename=\"{0}\";filename*=UTF-8''{1}", fileName, Uri.EscapeDataString(fileName)));
             Response.ContentType = contentType;
         }
 

@@ -47,7 +47,7 @@ namespace Core.Web.Tests
         {
             HttpResponseBase response = Http().Response;
             response.InitByLoad("report.csv", "text/csv");
-            Assert.Equal("attachment;filename=report.csv", response.Headers["content-disposition"]);
+            Assert.Equal("attachment;filename=\"report.csv\";filename*=UTF-8''report.csv", response.Headers["content-disposition"]);
             Assert.Equal("text/csv", response.ContentType);
             Assert.Equal("utf-8", response.Charset);
             Assert.False(response.Buffer);
