@@ -58,7 +58,7 @@ namespace Core.Web
         /// </summary>
         public static void SendNotSuccessJson(this ExceptionContext exceptionContext)
         {
-            ((ControllerContext)exceptionContext).HttpContext.Response.StatusCode = 500;
+            exceptionContext.HttpContext.Response.StatusCode = 500;
             // The status code is set before the result is assigned, so a client sees both the 500
             // status and the JSON body.
             exceptionContext.Result = CreateNotSuccessJson();
@@ -68,9 +68,9 @@ namespace Core.Web
         /// Unlike the exception overload, this leaves the status code unchanged, so the client gets
         /// {"Success":false} with whatever status was already set.
         /// </summary>
-        public static void SendNotSuccessJson(this AuthorizationContext exceptionContext)
+        public static void SendNotSuccessJson(this AuthorizationContext filterContext)
         {
-            exceptionContext.Result = CreateNotSuccessJson();
+            filterContext.Result = CreateNotSuccessJson();
         }
         
         private static JsonResult CreateNotSuccessJson()
