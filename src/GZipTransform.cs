@@ -40,7 +40,7 @@ namespace Core.Web
                 // so an existing GZipStream or DeflateStream filter is left alone.
                 if (httpContext.Response.Filter == null || (!(httpContext.Response.Filter is GZipStream) && !(httpContext.Response.Filter is DeflateStream)))
                 {
-                    httpContext.Response.Cache.SetMaxAge(TimeSpan.FromSeconds(604800));
+                    httpContext.Response.Cache.SetMaxAge(TimeSpan.FromDays(7));
                     string acceptEncoding = httpContext.Request.Headers["Accept-Encoding"];
                     // DecompressionMethods.GZip.ToString() gives "GZip"; the search ignores case,
                     // so an "Accept-Encoding: gzip, deflate" header matches here.
