@@ -39,10 +39,10 @@ namespace Core.Web.Security.Principal
         {
             // This ignores any passed principal and always reads HttpContext.Current, so it throws
             // outside a request; ToLower is culture-sensitive.
-            return GetUser().Name.ToLower();
+            return GetIdentity().Name.ToLower();
         }
 
-        private static IIdentity GetUser()
+        private static IIdentity GetIdentity()
         {
             return HttpContext.Current.User.Identity;
         }
