@@ -10,7 +10,7 @@ namespace Core.Web.Example
     using SystemExt;
 
     /// <summary>
-    /// One action a job of Core.Web.
+    /// One action for each helper of Core.Web.
     /// </summary>
     public class HomeController : Controller
     {
